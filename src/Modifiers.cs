@@ -1,0 +1,9 @@
+/// <summary>
+/// The twist modifiers of the Cerberus minigame; CerberusModifiers switches between them.
+/// </summary>
+public enum Modifiers
+{
+    None,
+    TwoRows,
+    BigFire
+}

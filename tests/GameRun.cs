@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh engine for each test, with its log captured and the helpers that drive frames and keys.
+/// </summary>
+public abstract class GameRun
+{
+    protected readonly StringWriter log = new StringWriter();
+
+    protected GameRun()
+    {
+        Host.Reset();
+        UnityEngine.Random.InitState(7);
+        Console.SetOut(log);
+    }
+
+    /// <summary>Starts the program and loads a scene that the test builds, resumed after its pause.</summary>
+    protected void Play(Action build)
+    {
+        Scenes.Start();
+        SceneManager.Register("Test", build);
+        GameManager.instance.LoadScene("Test");
+        Scenes.Run(2.1f);
+    }
+
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Scenes.Frame();
+        Input.SetKey(key, false);
+        Scenes.Frame();
+    }
+
+    protected bool Logged(string line)
+    {
+        return log.ToString().Contains(line + Environment.NewLine);
+    }
+
+    protected static float Angle(Transform t)
+    {
+        Quaternion q = t.rotation;
+        return 2 * MathF.Atan2(q.z, q.w) * Mathf.Rad2Deg;
+    }
+
+    protected static Sprite[] Sprites(string name, int count)
+    {
+        var sprites = new Sprite[count];
+        for (int i = 0; i < count; i++)
+            sprites[i] = Scenes.Blank(name + " " + i);
+        return sprites;
+    }
+
+    protected static SpriteRenderer Renderer(string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go.AddComponent<SpriteRenderer>();
+    }
+}
