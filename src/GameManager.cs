@@ -130,8 +130,9 @@ public class GameManager : MonoBehaviour
     private void OnDisable()
     {
         // Clearing the static instance lets the Signal helpers silently do nothing while this
-        // manager is disabled.
-        _instance = null;
+        // manager is disabled; a second manager that destroyed itself leaves the first in place.
+        if (_instance == this)
+            _instance = null;
         foreach (AudioSource src in musicAudioSources)
             if(src)
                 Destroy(src.gameObject);
@@ -178,7 +179,9 @@ public class GameManager : MonoBehaviour
         // Cleared here so the incoming scene does not begin paused from the previous one.
         isMiniGamePaused = false;
         loadState = GameMananagerLoadState.LOADING;
-        SceneManager.LoadSceneAsync(queuedScene, LoadSceneMode.Additive).completed += LoadComplete;
+        currentLoadedScene = queuedScene;
+        queuedScene = "";
+        SceneManager.LoadSceneAsync(currentLoadedScene, LoadSceneMode.Additive).completed += LoadComplete;
     }
 
     private void UnloadComplete(AsyncOperation operation)
@@ -190,14 +193,15 @@ public class GameManager : MonoBehaviour
 
     private void LoadComplete(AsyncOperation operation)
     {
-        currentLoadedScene = queuedScene;
         loadState = GameMananagerLoadState.NONE;
-        queuedScene = "";
         // Each new scene starts paused and resumes two unscaled seconds later through Update.
         minigameStartCountdown = 2;
         // Resetting the flag lets a twist be picked again in the new game.
         isTwisted = false;
         PauseMiniGame();
+        // A request made while this scene was loading loads now.
+        if (queuedScene != "")
+            LoadScene(queuedScene, isMicroGame);
     }
 
     /*MUSIC*/
