@@ -12,6 +12,7 @@ using Xunit;
 public abstract class GameRun
 {
     protected readonly StringWriter log = new StringWriter();
+    float stickAngle;
 
     protected GameRun()
     {
@@ -37,6 +38,21 @@ public abstract class GameRun
         Scenes.Frame();
     }
 
+    /// <summary>Turns the stick by degrees and runs a frame.</summary>
+    protected void Spin(float degrees)
+    {
+        stickAngle += degrees * Mathf.Deg2Rad;
+        Input.SetAxis("Horizontal", MathF.Cos(stickAngle));
+        Input.SetAxis("Vertical", MathF.Sin(stickAngle));
+        Scenes.Frame();
+    }
+
+    protected static void Stick(float x, float y)
+    {
+        Input.SetAxis("Horizontal", x);
+        Input.SetAxis("Vertical", y);
+    }
+
     protected bool Logged(string line)
     {
         return log.ToString().Contains(line + Environment.NewLine);
@@ -56,10 +72,10 @@ public abstract class GameRun
         return sprites;
     }
 
-    protected static SpriteRenderer Renderer(string name, Transform parent = null)
+    protected static SpriteRenderer Renderer(string name, float x = 0, float y = 0)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(parent);
+        go.transform.position = new Vector3(x, y);
         return go.AddComponent<SpriteRenderer>();
     }
 }
