@@ -25,7 +25,7 @@ public static class Program
             {
                 Run(words);
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException)
+            catch (Exception)
             {
                 Console.WriteLine("cannot run: " + line);
             }

@@ -207,11 +207,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public bool CompareTag(string value)
-        {
-            return gameObject.CompareTag(value);
-        }
-
         internal virtual void Tick()
         {
         }

@@ -17,7 +17,6 @@ namespace UnityEngine
         Vector2 force;
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         public bool isKinematic;
 
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
@@ -25,7 +24,7 @@ namespace UnityEngine
             if (isKinematic)
                 return;
             if (mode == ForceMode2D.Impulse)
-                velocity += f / mass;
+                velocity += f;
             else
                 force += f;
         }
@@ -38,7 +37,7 @@ namespace UnityEngine
         internal override void Tick()
         {
             if (!isKinematic)
-                velocity += (new Vector2(0, -9.81f) * gravityScale + force / mass) * Time.deltaTime;
+                velocity += (new Vector2(0, -9.81f) * gravityScale + force) * Time.deltaTime;
             force = new Vector2(0, 0);
             transform.position += (Vector3)(velocity * Time.deltaTime);
         }
