@@ -21,13 +21,13 @@ public abstract class GameRun
         Console.SetOut(log);
     }
 
-    /// <summary>Starts the program and loads a scene that the test builds, resumed after its pause.</summary>
-    protected void Play(Action build)
+    /// <summary>Starts the program, loads a scene that the test builds and runs for seconds: by default, until it resumes after its pause.</summary>
+    protected void Play(Action build, float seconds = 2.1f)
     {
         Scenes.Start();
         SceneManager.Register("Test", build);
         GameManager.instance.LoadScene("Test");
-        Scenes.Run(2.1f);
+        Scenes.Run(seconds);
     }
 
     protected static void Press(KeyCode key)

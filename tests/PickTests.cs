@@ -53,13 +53,22 @@ public class BeerTests : GameRun
     PourManager pour;
     float goal;
 
+    /// <summary>
+    /// Loads a glass, its bottom's top at y -2, under the tap, with beers two of which fill it to the
+    /// goal. The player may pour while the game's name shows.
+    /// </summary>
     void Build()
     {
+        GameObject beer = null;
         Play(() =>
         {
-            GameObject beer = Host.Prefab("Beer");
+            beer = Host.Prefab("Beer");
             beer.tag = "Beer";
             beer.AddComponent<Rigidbody2D>();
+            beer.AddComponent<BoxCollider2D>();
+            GameObject glass = new GameObject("Glass");
+            glass.transform.position = new Vector3(0, -2.5f);
+            glass.AddComponent<BoxCollider2D>().size = new Vector2(4, 1);
             GameObject level = new GameObject("Level") { tag = "Beer_Level" };
             level.transform.localScale = new Vector3(1, 0.4f, 1);
             Scenes.Make<ObjectSpawner>("Tap", s => s.objectPrefab = beer);
@@ -68,37 +77,31 @@ public class BeerTests : GameRun
                 p.timer_tmpo = Scenes.Text("Timer");
                 p.win_lose_tmpo = Scenes.Text("Result");
             });
-        });
+        }, 0.1f);
         goal = GameObject.FindGameObjectWithTag("Beer_Level").transform.position.y;
+        Assert.InRange(goal, -2, 1);
+        beer.GetComponent<BoxCollider2D>().size = new Vector2(1, (goal + 2) / 1.5f);
     }
 
-    /// <summary>Holds the tap, then rests the beers it poured at a height, as the glass would hold them.</summary>
-    int Pour(float seconds, float height)
+    /// <summary>Holds the tap for seconds and returns how many beers it poured.</summary>
+    static int Pour(float seconds)
     {
         Input.SetKey(KeyCode.Joystick1Button0, true);
         Scenes.Run(seconds);
         Input.SetKey(KeyCode.Joystick1Button0, false);
-        GameObject[] beers = GameObject.FindGameObjectsWithTag("Beer");
-        foreach (GameObject beer in beers)
-        {
-            beer.transform.position = new Vector3(0, height);
-            beer.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
-            beer.GetComponent<Rigidbody2D>().isKinematic = true;
-        }
-        return beers.Length;
+        return GameObject.FindGameObjectsWithTag("Beer").Length;
     }
 
     [Fact]
     public void BeerInTheGoalTwiceWins()
     {
         Build();
-        Assert.InRange(goal, -2, 1);
-        Assert.Equal("3", pour.timer_tmpo.text);
-        Assert.Equal(2, Pour(1.1f, goal + 0.2f));
-        Scenes.Run(0.1f);
+        Assert.Equal(2, Pour(1.1f));
+        Scenes.Run(2.3f);
         Assert.False(Logged("HAHAHA"));
         Scenes.Run(1);
         Assert.Equal("Win", pour.win_lose_tmpo.text);
+        Assert.Equal("1", pour.timer_tmpo.text);
         Assert.True(Logged("HAHAHA"));
     }
 
@@ -106,8 +109,8 @@ public class BeerTests : GameRun
     public void BeerAboveTheGoalTwiceLoses()
     {
         Build();
-        Pour(0.6f, goal + 0.3f);
-        Scenes.Run(1.5f);
+        Assert.Equal(3, Pour(1.6f));
+        Scenes.Run(2.8f);
         Assert.Equal("Lose", pour.win_lose_tmpo.text);
         Assert.True(Logged("AWWWWW"));
     }
@@ -116,8 +119,8 @@ public class BeerTests : GameRun
     public void TheCountdownsEndSucceeds()
     {
         Build();
-        Pour(0.6f, goal - 0.3f);
-        Scenes.Run(3);
+        Assert.Equal(1, Pour(0.6f));
+        Scenes.Run(5);
         Assert.Equal("0", pour.timer_tmpo.text);
         Assert.Equal("Lose", pour.win_lose_tmpo.text);
         Assert.False(Logged("AWWWWW"));

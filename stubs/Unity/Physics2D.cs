@@ -1,5 +1,6 @@
 // A stand-in for the Unity engine's 2D physics: bodies moved by gravity, forces and velocity, and
-// boxes and circles that overlap by position, with their contact messages. No bounce, no stacking.
+// boxes and circles that overlap by position, with their contact messages. A falling body comes to
+// rest on a collider beneath it, so bodies stack. No bounce, friction or sideways push.
 // Also the particle system's speed and animation curves.
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ namespace UnityEngine
 
         public bool IsTouching(Collider2D other)
         {
-            return this && other && gameObject.activeInHierarchy && other.gameObject.activeInHierarchy && Physics2D.Overlap(this, other);
+            return this && other && gameObject.activeInHierarchy && other.gameObject.activeInHierarchy && Physics2D.Touch(this, other);
         }
     }
 
@@ -82,6 +83,44 @@ namespace UnityEngine
     public static class Physics2D
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(Collider2D, Collider2D)> resting = new HashSet<(Collider2D, Collider2D)>();
+
+        static (Collider2D, Collider2D) Pair(Collider2D a, Collider2D b)
+        {
+            return a.id < b.id ? (a, b) : (b, a);
+        }
+
+        static float HalfHeight(Collider2D c)
+        {
+            return c is BoxCollider2D box ? box.size.y / 2 : ((CircleCollider2D)c).radius;
+        }
+
+        internal static bool Touch(Collider2D a, Collider2D b)
+        {
+            return resting.Contains(Pair(a, b)) || Overlap(a, b);
+        }
+
+        /// <summary>Rests each body, lowest first, on top of the highest solid collider that its bottom came down into this frame.</summary>
+        static void Settle(List<Collider2D> all)
+        {
+            resting.Clear();
+            List<Collider2D> solid = all.Where(c => !c.isTrigger).ToList();
+            foreach (Collider2D c in solid.OrderBy(c => c.center.y).ToList())
+            {
+                Rigidbody2D body = c.GetComponent<Rigidbody2D>();
+                if (!body || body.isKinematic)
+                    continue;
+                float bottom = c.center.y - HalfHeight(c);
+                Collider2D under = solid.Where(o => o.gameObject != c.gameObject && Overlap(c, o)
+                    && o.center.y + HalfHeight(o) - bottom <= -body.velocity.y * Time.deltaTime + 0.001f)
+                    .OrderBy(o => o.center.y + HalfHeight(o)).LastOrDefault();
+                if (under == null)
+                    continue;
+                c.transform.position += new Vector3(0, under.center.y + HalfHeight(under) - bottom);
+                body.velocity = new Vector2(body.velocity.x, 0);
+                resting.Add(Pair(c, under));
+            }
+        }
 
         internal static bool Overlap(Collider2D a, Collider2D b)
         {
@@ -100,11 +139,12 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider2D> all = Host.Live().SelectMany(g => g.components).OfType<Collider2D>().Where(c => !c.doomed).ToList();
+            Settle(all);
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if (Overlap(all[i], all[j]))
-                        now.Add(all[i].id < all[j].id ? (all[i], all[j]) : (all[j], all[i]));
+                    if (Touch(all[i], all[j]))
+                        now.Add(Pair(all[i], all[j]));
             foreach ((Collider2D a, Collider2D b) in now.Where(p => !touching.Contains(p)).ToList())
             {
                 bool trigger = a.isTrigger || b.isTrigger;
@@ -122,6 +162,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             touching.Clear();
+            resting.Clear();
         }
     }
 
