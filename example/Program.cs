@@ -1,13 +1,15 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Runs the game with the engine stand-in, reading one command a line from standard input:
 /// press KEY, hold KEY, release KEY, axis Horizontal|Vertical VALUE, wait SECONDS,
-/// click Type.Method, choose N. Prints a status line after each.
+/// click Type.Method, choose N. Prints a status line after each: the loaded scene, the debug text
+/// and the other live texts.
 /// </summary>
 public static class Program
 {
@@ -29,7 +31,9 @@ public static class Program
                 Console.WriteLine("cannot run: " + line);
             }
             GameManager g = GameManager.instance;
-            Console.WriteLine("[" + SceneManager.loaded.LastOrDefault() + "] " + (g ? g.debugText.text.Replace("\n", " | ") : ""));
+            string texts = string.Concat(UnityEngine.Object.FindObjectsOfType<TMP_Text>()
+                .Where(t => !g || t != g.debugText).Select(t => " | " + t.gameObject.name + ": " + t.text));
+            Console.WriteLine("[" + SceneManager.loaded.LastOrDefault() + "] " + (g ? g.debugText.text.Replace("\n", " | ") : "") + texts);
         }
     }
 

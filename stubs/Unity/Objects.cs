@@ -90,6 +90,11 @@ namespace UnityEngine
             return Host.Live().SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.doomed);
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Host.Live().SelectMany(g => g.components).OfType<T>().Where(c => !c.doomed).ToArray();
+        }
+
         static T Clone<T>(T original, Transform parent, bool wake = true) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component).gameObject;
