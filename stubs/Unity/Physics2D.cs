@@ -114,7 +114,7 @@ namespace UnityEngine
                 Collider2D under = solid.Where(o => o.gameObject != c.gameObject && Overlap(c, o)
                     && o.center.y + HalfHeight(o) - bottom <= -body.velocity.y * Time.deltaTime + 0.001f)
                     .OrderBy(o => o.center.y + HalfHeight(o)).LastOrDefault();
-                if (under == null)
+                if (!under)
                     continue;
                 c.transform.position += new Vector3(0, under.center.y + HalfHeight(under) - bottom);
                 body.velocity = new Vector2(body.velocity.x, 0);
