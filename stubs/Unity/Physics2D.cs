@@ -95,6 +95,11 @@ namespace UnityEngine
             return c is BoxCollider2D box ? box.size.y / 2 : ((CircleCollider2D)c).radius;
         }
 
+        static float Top(Collider2D c)
+        {
+            return c.center.y + HalfHeight(c);
+        }
+
         internal static bool Touch(Collider2D a, Collider2D b)
         {
             return resting.Contains(Pair(a, b)) || Overlap(a, b);
@@ -105,18 +110,17 @@ namespace UnityEngine
         {
             resting.Clear();
             List<Collider2D> solid = all.Where(c => !c.isTrigger).ToList();
-            foreach (Collider2D c in solid.OrderBy(c => c.center.y).ToList())
+            foreach (Collider2D c in solid.OrderBy(c => c.center.y))
             {
                 Rigidbody2D body = c.GetComponent<Rigidbody2D>();
                 if (!body || body.isKinematic)
                     continue;
                 float bottom = c.center.y - HalfHeight(c);
-                Collider2D under = solid.Where(o => o.gameObject != c.gameObject && Overlap(c, o)
-                    && o.center.y + HalfHeight(o) - bottom <= -body.velocity.y * Time.deltaTime + 0.001f)
-                    .OrderBy(o => o.center.y + HalfHeight(o)).LastOrDefault();
+                float fell = -body.velocity.y * Time.deltaTime + 0.001f;
+                Collider2D under = solid.Where(o => o.gameObject != c.gameObject && Overlap(c, o) && Top(o) - bottom <= fell).MaxBy(Top);
                 if (!under)
                     continue;
-                c.transform.position += new Vector3(0, under.center.y + HalfHeight(under) - bottom);
+                c.transform.position += new Vector3(0, Top(under) - bottom);
                 body.velocity = new Vector2(body.velocity.x, 0);
                 resting.Add(Pair(c, under));
             }
