@@ -66,10 +66,13 @@ public class CerberusModifiers : MiniGameBehaviour
         {
             case Modifiers.TwoRows:
                 // Two rows permanently drops the last rail and spawn point from the shared lists,
-                // which the player and the Cerberus also read.
+                // which the player and the Cerberus also read; picked again, it finds two rows left.
                 player.parent = middleRow;
-                railsPositions.RemoveAt(railsPositions.Count - 1);
-                firesSpawnPositions.RemoveAt(firesSpawnPositions.Count - 1);
+                if (railsPositions.Count > 2)
+                {
+                    railsPositions.RemoveAt(railsPositions.Count - 1);
+                    firesSpawnPositions.RemoveAt(firesSpawnPositions.Count - 1);
+                }
                 break;
             case Modifiers.BigFire:
                 // Big fires stay enabled once set, even after a later twist picks another

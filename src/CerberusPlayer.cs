@@ -52,6 +52,13 @@ public class CerberusPlayer : MiniGameBehaviour
 
     private void Move()
     {
+        // The two-rows twist drops the last rail; a player on it or moving to or from it goes to the
+        // last rail left.
+        if (currentRail >= railsPositions.Count || lastRail >= railsPositions.Count)
+        {
+            currentRail = lastRail = railsPositions.Count - 1;
+            isMoving = true;
+        }
         // lastInputY latches the direction, so holding the stick moves only one rail until it
         // returns to neutral.
         float yInput = Input.GetAxisRaw("Vertical");

@@ -76,16 +76,24 @@ public class CerberusTests : GameRun
         Assert.True(hit);
         Assert.True(wrapped);
 
+        Stick(0, -1);
+        Scenes.Run(0.6f);
+        Stick(0, 0);
         Random.InitState(2);
         game.DoTwist();
         Scenes.Run(1.1f);
         Assert.Equal(2, mods.railsPositions.Count);
         Assert.Equal(2, mods.firesSpawnPositions.Count);
         Assert.False(mods.shouldBigFireSpawn);
+        Assert.Equal(rails[1].position.y, runner.transform.position.y);
         Random.InitState(0);
         game.DoTwist();
         Scenes.Run(1.1f);
         Assert.True(mods.shouldBigFireSpawn);
+        Random.InitState(2);
+        game.DoTwist();
+        Scenes.Run(1.1f);
+        Assert.Equal(2, mods.railsPositions.Count);
 
         bool jumped = false, passed = false;
         for (int i = 0; i < 600 && !passed; i++)
