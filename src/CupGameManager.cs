@@ -32,7 +32,7 @@ public class CupGameManager : MonoBehaviour
     void Start()
     {
         // Get The skull where you need to found
-        winSkullIndex = Random.Range(0, 2);
+        winSkullIndex = Random.Range(0, 3);
         // Reuses the original sprite's rect on the other texture, so the texture must be at least
         // that large at those coordinates.
         Sprite winSkullSprite = Sprite.Create(mexico, skull_list[winSkullIndex].GetComponent<SpriteRenderer>().sprite.rect, new Vector2(0.5f, 0.5f));

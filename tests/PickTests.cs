@@ -6,16 +6,11 @@ using Xunit;
 
 public class CupTests : GameRun
 {
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void TheCupsSwapAndTheButtonUnderTheOtherSkullWins(bool right)
+    static CupGameManager Build()
     {
-        var mexico = new Texture2D(64, 64);
-        var prompt = new List<GameObject>();
-        CupGameManager cups = Scenes.Make<CupGameManager>("Cups", c =>
+        return Scenes.Make<CupGameManager>("Cups", c =>
         {
-            c.mexico = mexico;
+            c.mexico = new Texture2D(64, 64);
             for (int i = 0; i < 3; i++)
             {
                 c.skull_list.Add(Renderer("Skull " + i, i * 5 - 5, -2).gameObject);
@@ -23,12 +18,39 @@ public class CupTests : GameRun
                 c.cup_list.Add(Scenes.Make<DescendCoroutine>("Cup " + i, d => d.transform.position = new Vector3(i * 5 - 5, 3)).gameObject);
                 SpriteRenderer ui = Renderer("Prompt " + i);
                 ui.color = new Color(1, 1, 1, 0);
-                prompt.Add(ui.gameObject);
+                c.UI.Add(ui.gameObject);
             }
-            c.UI = prompt;
         });
+    }
+
+    static int Winner(CupGameManager cups)
+    {
+        return cups.skull_list.IndexOf(cups.skull_list.Single(s => s.GetComponent<SpriteRenderer>().sprite.texture == cups.mexico));
+    }
+
+    [Fact]
+    public void AnyOfTheThreeSkullsCanGetTheOtherTexture()
+    {
+        var winners = new HashSet<int>();
+        for (int seed = 0; seed < 20; seed++)
+        {
+            Random.InitState(seed);
+            CupGameManager cups = Build();
+            Scenes.Frame();
+            winners.Add(Winner(cups));
+        }
+        Assert.Equal(new[] { 0, 1, 2 }, winners.OrderBy(w => w));
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheCupsSwapAndTheButtonUnderTheOtherSkullWins(bool right)
+    {
+        CupGameManager cups = Build();
+        List<GameObject> prompt = cups.UI;
         Scenes.Frame();
-        GameObject winner = cups.skull_list.Single(s => s.GetComponent<SpriteRenderer>().sprite.texture == mexico);
+        GameObject winner = cups.skull_list[Winner(cups)];
         Scenes.Run(0.55f);
         Assert.All(cups.cup_list, c => Assert.Equal(-2, c.transform.position.y, 3));
         Scenes.Run(1.6f);
