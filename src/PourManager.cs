@@ -101,15 +101,16 @@ public class PourManager : MiniGameBehaviour
                 }
             }
             
-            // The label depends only on whether the latest check was in range.
+            // The label and the result depend only on whether the latest check was in range.
             if(isWinPreviously)
             {
                 win_lose_tmpo.text = "Win";
+                GameManager.SignalGameSuccess();
             }
             else
             {
                 win_lose_tmpo.text = "Lose";
+                GameManager.SignalGameFailed();
             }
-            GameManager.SignalGameSuccess();
         }       
     }

@@ -138,15 +138,15 @@ public class BeerTests : GameRun
     }
 
     [Fact]
-    public void TheCountdownsEndSucceeds()
+    public void TheCountdownsEndBelowTheGoalLoses()
     {
         Build();
         Assert.Equal(1, Pour(0.6f));
         Scenes.Run(5);
         Assert.Equal("0", pour.timer_tmpo.text);
         Assert.Equal("Lose", pour.win_lose_tmpo.text);
-        Assert.False(Logged("AWWWWW"));
-        Assert.True(Logged("HAHAHA"));
+        Assert.False(Logged("HAHAHA"));
+        Assert.True(Logged("AWWWWW"));
     }
 }
 
