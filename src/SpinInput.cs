@@ -24,7 +24,7 @@ public class SpinInput : MonoBehaviour
         float angle = (Mathf.Atan2(joystickVector.y, joystickVector.x) % TAU + TAU) % TAU;
         float degreesAngle = angle * Mathf.Rad2Deg;
         // The angle is wrapped to about -180..180 so crossing 0° is not read as a full turn.
-        float angularVelocity = (degreesAngle - lastAngle + 180f) % 360f - 180f;
+        float angularVelocity = ((degreesAngle - lastAngle + 180f) % 360f + 360f) % 360f - 180f;
 
 
         //Si detecter 

@@ -105,9 +105,9 @@ public class SpinInput_Guillotine : MiniGameBehaviour
             // crossing 0° does not read as a 360° jump.
             float angle = (Mathf.Atan2(joystickVector.y, joystickVector.x) % TAU + TAU) % TAU;
             float degreesAngle = angle * Mathf.Rad2Deg;
-            // C# % keeps the sign of the dividend, so very negative differences can fall below
-            // -180.
-            float angularVelocity = (degreesAngle - lastAngle + 180f) % 360f - 180f;
+            // C# % keeps the sign of the dividend, so 360 is added before the second % to keep
+            // negative differences above -180.
+            float angularVelocity = ((degreesAngle - lastAngle + 180f) % 360f + 360f) % 360f - 180f;
 
             //Si detecter 
             if (magnitude > 0.5f)

@@ -39,6 +39,9 @@ public class GuillotineTests : GameRun
             });
         });
         Assert.Equal(0, blade.transform.position.y, 2);
+        Spin(-10);
+        Spin(20);
+        Assert.InRange(blade.GetComponent<Rigidbody2D>().velocity.y, -1, 1);
 
         for (int i = 0; i < 30; i++)
             Spin(-40);
@@ -109,6 +112,9 @@ public class BrushingTests : GameRun
         var hornSprites = new HashSet<Sprite>();
         var angles = new List<float>();
         Transform brush = checker.transform;
+        Spin(-10);
+        Spin(20);
+        Assert.InRange(brush.GetComponent<Rigidbody2D>().velocity.y, -1, 1);
         for (int i = 0; i < 480 && !Logged("You win lol"); i++)
         {
             if (brush.position.y < horn.transform.position.y)
