@@ -46,8 +46,6 @@ public class ButtonMash : MonoBehaviour
         }
         CheckAmount();
         graveRenderer.sprite = graves[this.graveNumber];
-        // The timer keeps running after a win, and LoseGame is called on every frame once it
-        // reaches zero.
         timer = timer - Time.deltaTime;
 
         if (timer <= 0)
@@ -83,10 +81,13 @@ public class ButtonMash : MonoBehaviour
     public void WinGame()
     {
         Debug.Log("Won");
+        // The game is over: the timer stops with this component.
+        Destroy(this);
     }
 
     public void LoseGame()
     {
         Debug.Log("Loser");
+        Destroy(this);
     }
 }

@@ -37,9 +37,8 @@ public class CollisionChecker : MiniGameBehaviour
 
     void Start()
     {
-        // localRotation.z is a quaternion component, not degrees, so the first angle is only near
-        // zero for small tilts.
-        currentAngle = toothBrush.transform.localRotation.z;
+        // The z tilt in degrees, read from the rotation's z and w components.
+        currentAngle = 2f * Mathf.Atan2(toothBrush.transform.localRotation.z, toothBrush.transform.localRotation.w) * Mathf.Rad2Deg;
         direction = 1;
         // 125 degrees over 0.5 s gives 250 degrees per second.
         angularSpeed = (maxAngle - minAngle) / cycleDuration;

@@ -66,7 +66,7 @@ public class JugglingGameManager : MonoBehaviour
         } else if (twist2 == true)
         {
             // add a balls
-            fireball = Random.Range(0, 3);
+            fireball = Random.Range(0, 4);
             Sprite fireballSprite = Sprite.Create(fire, balls_list[fireball].GetComponent<SpriteRenderer>().sprite.rect, new Vector2(0.5f, 0.5f));
             balls_list[fireball].GetComponent<SpriteRenderer>().sprite = fireballSprite;
 

@@ -3,10 +3,9 @@ using Xunit;
 
 public class GraveTests : GameRun
 {
-    [Fact]
-    public void SpaceDigsTheGraveInTwoStepsThenTheTimerLoses()
+    static ButtonMash Make()
     {
-        ButtonMash mash = Scenes.Make<ButtonMash>("Grave", m =>
+        return Scenes.Make<ButtonMash>("Grave", m =>
         {
             m.shovels = Sprites("Shovel", 2);
             m.graves = Sprites("Grave", 3);
@@ -15,6 +14,12 @@ public class GraveTests : GameRun
             m.amountOfPresses = 10;
             m.timer = 5;
         });
+    }
+
+    [Fact]
+    public void SpaceDigsTheGraveInTwoStepsAndTheTimerLosesAnUndugGrave()
+    {
+        ButtonMash mash = Make();
         Scenes.Frame();
         Assert.Same(mash.graves[2], mash.graveRenderer.sprite);
 
@@ -30,8 +35,10 @@ public class GraveTests : GameRun
             Press(KeyCode.Space);
         Assert.Same(mash.graves[0], mash.graveRenderer.sprite);
         Assert.True(Logged("Won"));
+        Scenes.Run(5);
         Assert.False(Logged("Loser"));
 
+        Make();
         Scenes.Run(5);
         Assert.True(Logged("Loser"));
     }
