@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 
-public enum GameMananagerLoadState
+public enum GameManagerLoadState
 {
     NONE,
     STARTING,
@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour
     public static UnityEvent evtTwist = new UnityEvent();
     private static GameManager _instance;
 
-    [HideInInspector] public GameMananagerLoadState loadState;
+    [HideInInspector] public GameManagerLoadState loadState;
 
     [HideInInspector] public MiniGameManager mgameMan;
 
@@ -159,13 +159,13 @@ public class GameManager : MonoBehaviour
         // request made during a load is the one that loads.
         isMicroGame = micro;
         queuedScene = sceneName;
-        if (loadState != GameMananagerLoadState.NONE)
+        if (loadState != GameManagerLoadState.NONE)
             return;
         // An empty name means nothing is loaded yet, so there is nothing to unload before the
         // additive load.
         if(currentLoadedScene != "")
         {
-            loadState = GameMananagerLoadState.UNLOADING;
+            loadState = GameManagerLoadState.UNLOADING;
             SceneManager.UnloadSceneAsync(currentLoadedScene).completed += UnloadComplete;
         }
         else
@@ -178,7 +178,7 @@ public class GameManager : MonoBehaviour
     {
         // Cleared here so the incoming scene does not begin paused from the previous one.
         isMiniGamePaused = false;
-        loadState = GameMananagerLoadState.LOADING;
+        loadState = GameManagerLoadState.LOADING;
         currentLoadedScene = queuedScene;
         queuedScene = "";
         SceneManager.LoadSceneAsync(currentLoadedScene, LoadSceneMode.Additive).completed += LoadComplete;
@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
 
     private void LoadComplete(AsyncOperation operation)
     {
-        loadState = GameMananagerLoadState.NONE;
+        loadState = GameManagerLoadState.NONE;
         // Each new scene starts paused and resumes two unscaled seconds later through Update.
         minigameStartCountdown = 2;
         // Resetting the flag lets a twist be picked again in the new game.
@@ -285,7 +285,7 @@ public class GameManager : MonoBehaviour
     public void UpdateInterventionTimer()
     {
         // The timer only runs in a fully loaded, resumed minigame, never in a microgame.
-        if(loadState == GameMananagerLoadState.NONE && isGaming && minigameStartCountdown <= 0 && !isMicroGame)
+        if(loadState == GameManagerLoadState.NONE && isGaming && minigameStartCountdown <= 0 && !isMicroGame)
         {
             interventionCountdown -= Time.deltaTime;
             if(interventionCountdown <= 0)

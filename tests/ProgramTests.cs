@@ -91,7 +91,7 @@ public class ProgramTests : GameRun
 
         game.LoadScene(Scenes.Wait);
         Scenes.Frame();
-        Assert.Equal(GameMananagerLoadState.LOADING, game.loadState);
+        Assert.Equal(GameManagerLoadState.LOADING, game.loadState);
         game.LoadScene(Scenes.Words, true);
         Scenes.Run(0.1f);
         Assert.Equal(new[] { Scenes.Main, Scenes.Words }, SceneManager.loaded);
