@@ -17,8 +17,8 @@ public class Horn_Moving : MonoBehaviour
     void Start()
     {
        // Sets world Y, while the motion below uses local Y.
-       float randon_pos =  Random.Range( minY, maxY);
-       gameObject.transform.position = new Vector3(gameObject.transform.position.x, randon_pos, gameObject.transform.position.z);
+       float random_pos =  Random.Range( minY, maxY);
+       gameObject.transform.position = new Vector3(gameObject.transform.position.x, random_pos, gameObject.transform.position.z);
 
         StartCoroutine(Move_the_horn());
     }

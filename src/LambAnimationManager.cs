@@ -7,24 +7,24 @@ public class LambAnimationManager : MonoBehaviour
 {
     [SerializeField] private string[] states;
     [SerializeField] private Animator animator;
-    private float currentState;
+    private float lastHappiness;
 
     void Start()
     {
         animator.Play(states[CalculateLambAnimIndex()]);
-        currentState = GameManager.instance.happiness;
+        lastHappiness = GameManager.instance.happiness;
         
     }
 
     void Update()
     {
         // Play runs only on frames where happiness has changed since the last applied value.
-        if (currentState == GameManager.instance.happiness)
+        if (lastHappiness == GameManager.instance.happiness)
         {
             return;
         }
         animator.Play(states[CalculateLambAnimIndex()]);
-        currentState = GameManager.instance.happiness;
+        lastHappiness = GameManager.instance.happiness;
     }
 
     int CalculateLambAnimIndex() //Le taux de rire va de 0 à 27, d'où la base du calcul de l'animation à utiliser

@@ -6,25 +6,25 @@ public class ObjectSpawner : MonoBehaviour
     public float spawnInterval = 0.5f;
 
     private float timer;
-    private bool isSpacePressed;
+    private bool isButtonHeld;
 
     void Update()
     {
         // The flag stops a second key-down from restarting the timer while the button is already
         // held.
-        if (Input.GetKeyDown(KeyCode.Joystick1Button0) && !isSpacePressed)
+        if (Input.GetKeyDown(KeyCode.Joystick1Button0) && !isButtonHeld)
         {
-            isSpacePressed = true;
+            isButtonHeld = true;
             timer = 0f;
         }
 
         if (Input.GetKeyUp(KeyCode.Joystick1Button0))
         {
-            isSpacePressed = false;
+            isButtonHeld = false;
             timer = 0f; // Reset la timer lorsque la touche est relâchée
         }
 
-        if (isSpacePressed)
+        if (isButtonHeld)
         {
             // The spawning frame adds no deltaTime, so each gap is spawnInterval plus about one
             // frame. The first object appears after one full interval of holding.
