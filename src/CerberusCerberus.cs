@@ -46,9 +46,9 @@ public class CerberusCerberus : MiniGameBehaviour
             if (modManager.shouldBigFireSpawn && bigFireCountdown-- < 0)
             {
                 //instantiate big fire
-                int randomMiddle = Mathf.FloorToInt(firesSpawnPositions.Count / 2); 
+                int middle = firesSpawnPositions.Count / 2;
                 // The big fire spawns at the middle spawn point, for example index 1 of 3.
-                activeFires.Add(Instantiate(cerberusBigFire, firesSpawnPositions[randomMiddle].position, Quaternion.identity, firesSpawnPositions[0]));
+                activeFires.Add(Instantiate(cerberusBigFire, firesSpawnPositions[middle].position, Quaternion.identity, firesSpawnPositions[0]));
                 SetBigFireCountdown();
             }
             else
