@@ -124,7 +124,7 @@ public class Microgame_Words_MasterScript : MiniGameBehaviour
         // frame.
         if (choosenWord != "")
         {
-            if (indexWords[randomWord].answer.ToString() == choosenWord)
+            if (indexWords[randomWord].answer == choosenWord)
             {
                 WinGame();
             }
